@@ -38,6 +38,7 @@ public static class Program {
 			case "click":
 				if (!Engine.Send (Find (w[1]), w[2]))
 					Console.WriteLine (w[1] + " has no " + w[2]);
+				Engine.EndFrame ();
 				break;
 			case "mouse":
 				Input.axes["Mouse X"] = N (1);

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -36,14 +37,19 @@ public class GameOver : MonoBehaviour {
 		// On Android a relative name lands in persistentDataPath, which getStorageLocation
 		// returns, so both must use the same file name.
 		ScreenCapture.CaptureScreenshot("screenshot.png");
+		StartCoroutine(ShareWhenWritten());
 
-		if (Application.platform == RuntimePlatform.Android) {
-			// The helper's share call is dispatched onto the Android UI thread.
-			activityContext.Call("runOnUiThread", new AndroidJavaRunnable(delegate()
-				{
-					toastExample.Call("shareImage", activityContext,GetImagePath());
+		// The capture is written when this frame ends, so the share waits for the next frame.
+		IEnumerator ShareWhenWritten() {
+			yield return null;
+			if (Application.platform == RuntimePlatform.Android) {
+				// The helper's share call is dispatched onto the Android UI thread.
+				activityContext.Call("runOnUiThread", new AndroidJavaRunnable(delegate()
+					{
+						toastExample.Call("shareImage", activityContext,GetImagePath());
 
-				}));
+					}));
+			}
 		}
 	} 
 

@@ -176,7 +176,7 @@ public class ballCtr : MonoBehaviour {
 		}
 
 		// The else branch above has already started the bounce clip for this hit.
-		if (collisionName == "topBat") {
+		if (collisionName == "topBat" && !isGameOver) {
 
 			Vector3 v = theCollision.relativeVelocity;
 			Debug.Log (v.magnitude);

@@ -176,6 +176,7 @@ public class GameTests {
 		Do ("hit topBat 10", "hit Base 15", "wait 1");
 		Assert.DoesNotContain ("game over", Heard);
 		Assert.Equal ("1", Text ("Round"));
+		Assert.Equal (("1", 1), (Text ("Score"), PlayerPrefs.GetInt ("ballCount")));
 	}
 
 	[Fact]
@@ -213,10 +214,10 @@ public class GameTests {
 	[Fact]
 	public void ShareHandsScreenshotPathToAndroidHelper () {
 		Game (android: true);
-		Do ("hit Base 15", "click GameOver shareImage");
+		Do ("hit Base 15", "click GameOver shareImage", "wait 0.02");
 		var path = Path.Combine (Application.persistentDataPath, "screenshot.png");
 		Assert.True (File.Exists (path));
-		Assert.EndsWith ($"Helper.instance().shareImage(com.unity3d.player.UnityPlayer.currentActivity, {path})\n", Heard);
+		Assert.EndsWith ($"screenshot {path}\njava com.cyrarex.mylibrary.Helper.instance().shareImage(com.unity3d.player.UnityPlayer.currentActivity, {path})\n", Heard);
 	}
 
 	[Fact]
