@@ -16,12 +16,11 @@ public class DayNightController : MonoBehaviour {
 
 	void Start () {
 
-		float seconds;
 		System.DateTime time = System.DateTime.Now;
-		seconds = (float)(time.Second + (System.DateTime.Now.Minute * 60) + (System.DateTime.Now.Hour * 60 * 60));
+		float seconds = time.Second + (System.DateTime.Now.Minute * 60) + (System.DateTime.Now.Hour * 60 * 60);
 
 		// Fraction of the local day elapsed, e.g. 18:00 gives 64800 / 86400 = 0.75.
-		currentTimeOfDay = (float)seconds / (float)secondsInFullDay;
+		currentTimeOfDay = seconds / secondsInFullDay;
 
 		// Day look from 06:00 through 18:00 inclusive, night otherwise.
 		if (currentTimeOfDay >= 0.25 && currentTimeOfDay <= 0.75f) {

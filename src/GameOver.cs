@@ -54,8 +54,7 @@ public class GameOver : MonoBehaviour {
 	} 
 
 	string GetImagePath(){
-		string path=getStorageLocation()+"screenshot.png";
-		return path;
+		return getStorageLocation()+"screenshot.png";
 	}
 
 	public void Play() {
@@ -67,7 +66,7 @@ public class GameOver : MonoBehaviour {
 		iTween.ValueTo (rectTransform.gameObject,iTween.Hash(
 			"from",rectTransform.anchoredPosition,
 			"to",new Vector2(0,2073),
-			"time",(float)1,
+			"time",1f,
 			"easeType",iTween.EaseType.easeInElastic,
 			"onupdatetarget", gameObject,"onupdate","MoveGuiElement"
 		));
@@ -81,7 +80,7 @@ public class GameOver : MonoBehaviour {
 		iTween.ValueTo (rectTransform.gameObject,iTween.Hash(
 			"from",rectTransform.anchoredPosition,
 			"to",new Vector2(0,2073),
-			"time",(float)0.5,
+			"time",0.5f,
 			"easeType",iTween.EaseType.easeInElastic,
 			"onupdatetarget", gameObject,"onupdate","MoveGuiElement"
 		));
@@ -97,8 +96,7 @@ public class GameOver : MonoBehaviour {
 
 	void ChangeLevel(){
 		// Reloads the active scene to restart the round.
-		int nextSceneIndex = SceneManager.GetActiveScene ().buildIndex;
-		SceneManager.LoadScene (nextSceneIndex);
+		SceneManager.LoadScene (SceneManager.GetActiveScene ().buildIndex);
 	}
 
 	public void MoveGuiElement(Vector2 position) {

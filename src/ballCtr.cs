@@ -153,7 +153,7 @@ public class ballCtr : MonoBehaviour {
 				iTween.ValueTo (rectTransform.gameObject,iTween.Hash(
 					"from",rectTransform.anchoredPosition,
 					"to",new Vector2(0,0),
-					"time",(float)1,
+					"time",1f,
 					"easeType",iTween.EaseType.easeOutElastic,
 					"onupdatetarget", gameObject,"onupdate","MoveGuiElement"
 				));
@@ -178,12 +178,11 @@ public class ballCtr : MonoBehaviour {
 		// The else branch above has already started the bounce clip for this hit.
 		if (collisionName == "topBat" && !isGameOver) {
 
-			Vector3 v = theCollision.relativeVelocity;
-			Debug.Log (v.magnitude);
+			Debug.Log (total);
 
 			// Only hits harder than ballPower score, so higher tiers need harder hits, e.g. above
 			// 15 for Expert.
-			if(theCollision.relativeVelocity.magnitude > ballPower){
+			if(total > ballPower){
 
 				score++;
 				totalCount ++;
