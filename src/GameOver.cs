@@ -12,7 +12,7 @@ public class GameOver : MonoBehaviour {
 	public AudioSource audioSource;
 	public RectTransform rectTransform;
 
-	AndroidJavaObject toastExample;
+	AndroidJavaObject helper;
 	AndroidJavaObject activityContext;
 
 	/// <summary>
@@ -25,9 +25,9 @@ public class GameOver : MonoBehaviour {
 				activityContext = unity.GetStatic<AndroidJavaObject> ("currentActivity");
 			}
 
-			using (AndroidJavaClass tc = new AndroidJavaClass ("com.cyrarex.mylibrary.Helper")) {
-				if (tc != null)
-					toastExample = tc.CallStatic<AndroidJavaObject> ("instance");
+			using (AndroidJavaClass helperClass = new AndroidJavaClass ("com.cyrarex.mylibrary.Helper")) {
+				if (helperClass != null)
+					helper = helperClass.CallStatic<AndroidJavaObject> ("instance");
 			}
 		}
 	}
@@ -46,7 +46,7 @@ public class GameOver : MonoBehaviour {
 				// The helper's share call is dispatched onto the Android UI thread.
 				activityContext.Call("runOnUiThread", new AndroidJavaRunnable(delegate()
 					{
-						toastExample.Call("shareImage", activityContext,GetImagePath());
+						helper.Call("shareImage", activityContext,GetImagePath());
 
 					}));
 			}

@@ -46,8 +46,8 @@ public class Menu : MonoBehaviour {
 		// isMusic: 0 is off, 1 is on. With no saved key, the scene's volume and sprite stay as
 		// they are.
 		if (PlayerPrefs.HasKey ("isMusic")) {
-			int isMuc = PlayerPrefs.GetInt ("isMusic");
-			if (isMuc == 0) {
+			int isMusic = PlayerPrefs.GetInt ("isMusic");
+			if (isMusic == 0) {
 				audioSource.volume = 0;
 				button.image.sprite = offRaw;
 			} else {
@@ -61,8 +61,8 @@ public class Menu : MonoBehaviour {
 	{
 		audioSource.Play ();
 		if (PlayerPrefs.HasKey ("isMusic")) {
-			int isMuc = PlayerPrefs.GetInt ("isMusic");
-			if (isMuc == 0) {
+			int isMusic = PlayerPrefs.GetInt ("isMusic");
+			if (isMusic == 0) {
 				PlayerPrefs.SetInt ("isMusic",1);
 				audioSource.volume = 1;
 				button.image.sprite = onRaw;

@@ -9,8 +9,8 @@ public class MusicCtr : MonoBehaviour {
 		// isMusic 0 disables the background music. With no saved key, the AudioSource keeps its
 		// scene setting.
 		if (PlayerPrefs.HasKey ("isMusic")) {
-			int isMuc = PlayerPrefs.GetInt ("isMusic");
-			if (isMuc == 0) {
+			int isMusic = PlayerPrefs.GetInt ("isMusic");
+			if (isMusic == 0) {
 				auBGM.enabled = false;
 			} else {
 				auBGM.enabled = true;

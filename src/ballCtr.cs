@@ -61,8 +61,8 @@ public class ballCtr : MonoBehaviour {
 		rend.material.SetColor ("_Color", colorsList [rand]);
 
 		if (PlayerPrefs.HasKey ("isMusic")) {
-			int isMuc = PlayerPrefs.GetInt ("isMusic");
-			if (isMuc == 0) {
+			int isMusic = PlayerPrefs.GetInt ("isMusic");
+			if (isMusic == 0) {
 				MusicOff = true;
 			} else {
 				MusicOff = false;
@@ -134,9 +134,9 @@ public class ballCtr : MonoBehaviour {
 
 	void OnCollisionEnter(Collision theCollision){
 
-		float total = theCollision.relativeVelocity.magnitude;
+		float impactSpeed = theCollision.relativeVelocity.magnitude;
 		// Volume follows impact speed, e.g. a 15 unit/s hit plays at 0.5.
-		float volume = total/ 30;
+		float volume = impactSpeed/ 30;
 
 		string collisionName = theCollision.gameObject.name;
 		if (collisionName == "Base") {
@@ -178,11 +178,11 @@ public class ballCtr : MonoBehaviour {
 		// The else branch above has already started the bounce clip for this hit.
 		if (collisionName == "topBat" && !isGameOver) {
 
-			Debug.Log (total);
+			Debug.Log (impactSpeed);
 
 			// Only hits harder than ballPower score, so higher tiers need harder hits, e.g. above
 			// 15 for Expert.
-			if(total > ballPower){
+			if(impactSpeed > ballPower){
 
 				score++;
 				totalCount ++;

@@ -24,14 +24,14 @@ public class batCtr : MonoBehaviour {
 	}
 
 	void Update(){
-		outofbounds ();
-		outofbounds2 ();
+		clampX ();
+		clampY ();
 
 		// 5.5 degrees of roll per unit of x, so at the edge (x = 5) the paddle tilts 27.5 degrees.
 		transform.eulerAngles = new Vector3 (0, 0, transform.position.x * 5.5f);
 	}
 
-	private void outofbounds(){
+	private void clampX(){
 		Vector3 transformPosition = transform.position;
 		float updatedXPosition = Mathf.Clamp (transformPosition.x, minX, maxX);
 		// Writes the transform only when the clamp actually changed the value.
@@ -41,7 +41,7 @@ public class batCtr : MonoBehaviour {
 		}
 	}
 
-	private void outofbounds2(){
+	private void clampY(){
 		Vector3 transformPosition = transform.position;
 		float updatedYposition = Mathf.Clamp (transformPosition.y, minY, maxY);
 		if (!Mathf.Approximately (updatedYposition, transformPosition.y)) {
